@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Newtonsoft.Json.Linq;
 using 文字转语音.Api;
 using 文字转语音.Common;
-using 文字转语音.Msg;
 using 文字转语音.Utils;
 
 namespace 文字转语音.UserComponent

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using 文字转语音.HttpSerivce;
-using 文字转语音.Msg;
 using 文字转语音.Utils;
 
 namespace 文字转语音.UserComponent

@@ -1,0 +1,21 @@
+namespace 文字转语音.Models
+{
+    /// <summary>
+    /// 背景音乐。
+    /// </summary>
+    public class BackgroundMusicModel
+    {
+        public BackgroundMusicModel(string id, string name, string url)
+        {
+            this.id = id;
+            this.name = name;
+            this.url = url;
+        }
+
+        public string id { get; set; }
+
+        public string name { get; set; }
+
+        public string url { get; set; }
+    }
+}
