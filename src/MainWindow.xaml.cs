@@ -193,6 +193,9 @@ namespace 文字转语音
                 case "2":
                     frame.NavigationService.Navigate(dialogueDubbing);
                     break;
+                case "3":
+                    frame.NavigationService.Navigate(dubbingAnchor);
+                    break;
                 case "4":
                     frame.NavigationService.Navigate(sampleTemplate);
                     break;
