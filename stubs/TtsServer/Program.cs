@@ -44,11 +44,8 @@ namespace TtsServer
             {
                 while (listener.IsListening)
                 {
-                    HttpListenerContext context = await listener.GetContextAsync();
-                    lock (objects)
-                    {
-                        Handle(context);
-                    }
+                    // One request at a time, so the state needs no lock.
+                    Handle(await listener.GetContextAsync());
                 }
             });
         }
