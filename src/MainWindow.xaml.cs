@@ -160,9 +160,15 @@ namespace 文字转语音
                 if (int.Parse("1.1.5".Replace(".", "")) < num)
                 {
                     // This needs adornerLayer and adornerUpdateMandatory, which are only set in
-                    // MainWindow_Loaded. It runs after the awaited GrayControl call, so Loaded
-                    // must have run by then.
-                    ShowUpdate_Mandatory();
+                    // MainWindow_Loaded. The reply can come before Loaded, so it then waits for it.
+                    if (IsLoaded)
+                    {
+                        ShowUpdate_Mandatory();
+                    }
+                    else
+                    {
+                        Loaded += (s, e) => ShowUpdate_Mandatory();
+                    }
                 }
                 UserInfo.UpdateSettingString("newversioncode", text3);
             }

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace 文字转语音.Common
@@ -21,9 +20,9 @@ namespace 文字转语音.Common
         /// <returns></returns>
         public bool CanExecute(object parameter)
         {
-            // With no DoCanExcute set this returns false, so a command built without a condition
-            // stays disabled wherever it is bound.
-            return DoCanExcute?.Invoke(parameter) ?? false;
+            // With no DoCanExcute set this returns true, so a command built without a condition
+            // can always run.
+            return DoCanExcute?.Invoke(parameter) ?? true;
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace 文字转语音.UserComponent
     /// </summary>
     public partial class LoginView : UserControl
     {
-        private string code = "";
+        private volatile string code = "";
         private MainWindow _mainWindow = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
         public LoginView()
         {
@@ -122,11 +122,17 @@ namespace 文字转语音.UserComponent
                 
                 Thread thread = new Thread(async () =>
                 {
-                    JObject result = await RequestApi.sendAuthCode(new JObject(){
-                        {"telephone",phone }
-                    });
-                    code = result["authcode"].ToString();
-
+                    try
+                    {
+                        JObject result = await RequestApi.sendAuthCode(new JObject(){
+                            {"telephone",phone }
+                        });
+                        code = result["authcode"].ToString();
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show("获取验证码失败，请稍后重试", "");
+                    }
                 });
                 thread.Start();
                 int countdownMinutes = 60; // 倒计时秒数

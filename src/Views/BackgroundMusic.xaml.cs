@@ -68,15 +68,14 @@ namespace 文字转语音.Views
             // With several files picked, FileName holds only the first.
             string path = openFileDialog.FileName;
             string name = path.Substring(path.LastIndexOf("\\") + 1);
-            // Cut at the first dot, so "my.song.mp3" becomes "my".
-            string name_noSuffix = name.Split('.')[0];
+            string name_noSuffix = System.IO.Path.GetFileNameWithoutExtension(name);
             DateTime dt = DateTime.Now;
             Uri uri = null;
             await Task.Run(() =>
             {
-                // Month and day are not zero-padded, and the suffix is only the UTC second (0-59).
+                // Month and day are not zero-padded, and the suffix is the Unix time in milliseconds.
                 string newpath = "web2/music/" + dt.Year + "/" + dt.Month + "/" + dt.Day + "/" + Common.APP.UserId +
-                Convert.ToString(DateTimeOffset.Now.ToUniversalTime().Second) + ".mp3";
+                Convert.ToString(DateTimeOffset.Now.ToUnixTimeMilliseconds()) + ".mp3";
                 uri = AliyunOssUtil.upload(newpath, path);
             });
             Delegate_BackgroundMusic.Send = new BackgroundMusicModel("", name_noSuffix, uri.ToString());

@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using 文字转语音.Api;
+using 文字转语音.Common;
 using 文字转语音.Utils;
 
 namespace 文字转语音.Tests
@@ -99,6 +100,19 @@ namespace 文字转语音.Tests
             // LoginView 打开的二维码页没有code（只有response_type=code），不能当作已登录
             string qrconnect = "https://open.weixin.qq.com/connect/qrconnect?appid=YOUR_WECHAT_APP_ID&redirect_uri=http%3a%2f%2fwww.tts-login.example&response_type=code&scope=snsapi_login&state=123456#wechat_redirect";
             Assert.Equal(string.Empty, PyeTools.GetQueryString("code", qrconnect));
+        }
+
+        [Fact]
+        public void CommandWithoutConditionCanRun()
+        {
+            // 只设了DoExcute的命令，绑定的控件不能一直是禁用的
+            object executed = null;
+            RelayCommandBase command = new RelayCommandBase() { DoExcute = p => executed = p };
+            Assert.True(command.CanExecute(null));
+            command.Execute("1");
+            Assert.Equal("1", executed);
+            command.DoCanExcute = p => false;
+            Assert.False(command.CanExecute(null));
         }
     }
 }
