@@ -16,7 +16,7 @@ using System.Windows.Media.Imaging;
 
 namespace 文字转语音
 {
-    public partial class MainWindow : System.Windows.Window
+    public partial class MainWindow : Window
     {
         private WorkSpace workSpace;
 
@@ -69,8 +69,8 @@ namespace 文字转语音
             InitializeComponent();
             Instance = this;
             GetControl();
-            base.DataContext = new 文字转语音.Common.CommonViewModel();
-            base.Loaded += MainWindow_Loaded;
+            DataContext = new Common.CommonViewModel();
+            Loaded += MainWindow_Loaded;
             // These two overlays are built in the constructor. The rest wait for Loaded.
             adornerDubbingAnchor = new OverlayAdorner(root, new DubbingAnchor());
             adornerBackgroundMusic = new OverlayAdorner(root, new BackgroundMusic());
@@ -110,23 +110,23 @@ namespace 文字转语音
         {
             // Runs from the constructor, before MainWindow_Loaded. Deletes a leftover "文字转语音.old"
             // file in the working directory, if there is one.
-            string text = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "文字转语音.old");
-            if (System.IO.File.Exists(text))
+            string oldFilePath = Path.Combine(Directory.GetCurrentDirectory(), "文字转语音.old");
+            if (File.Exists(oldFilePath))
             {
-                System.IO.File.Delete(text);
+                File.Delete(oldFilePath);
             }
-            Newtonsoft.Json.Linq.JObject jObject = await RequestApi.GrayControl(null);
-            if (jObject["status"].ToString().Equals("0"))
+            JObject result = await RequestApi.GrayControl(null);
+            if (result["status"].ToString().Equals("0"))
             {
-                string text2 = jObject["AnchorDetailVersion"].ToString();
-                string right = UserInfo.GetSettingString("LocalAnchorDetailVersion").ToString();
+                string anchorDetailVersion = result["AnchorDetailVersion"].ToString();
+                string localAnchorDetailVersion = UserInfo.GetSettingString("LocalAnchorDetailVersion").ToString();
                 // On first run, only the server's anchor version is recorded, and cached anchor
                 // data is kept.
-                if (right == null || "" == right)
+                if (localAnchorDetailVersion == null || "" == localAnchorDetailVersion)
                 {
-                    UserInfo.UpdateSettingString("LocalAnchorDetailVersion", text2);
+                    UserInfo.UpdateSettingString("LocalAnchorDetailVersion", anchorDetailVersion);
                 }
-                else if (text2 != right)
+                else if (anchorDetailVersion != localAnchorDetailVersion)
                 {
                     // If the server's anchor version differs from the stored one, all cached
                     // anchor lists (AnchorDatas to AnchorDatas12) are cleared before the new
@@ -144,20 +144,20 @@ namespace 文字转语音
                     UserInfo.UpdateSettingString("AnchorDatas10", "");
                     UserInfo.UpdateSettingString("AnchorDatas11", "");
                     UserInfo.UpdateSettingString("AnchorDatas12", "");
-                    UserInfo.UpdateSettingString("LocalAnchorDetailVersion", text2);
+                    UserInfo.UpdateSettingString("LocalAnchorDetailVersion", anchorDetailVersion);
                 }
             }
-            if (jObject["status"].ToString().Equals("0"))
+            if (result["status"].ToString().Equals("0"))
             {
-                string text3 = jObject["newversioncode"].ToString();
+                string newVersionCode = result["newversioncode"].ToString();
                 // newversioncode must contain '|'. Without it, the [1] index on the next line
                 // throws.
-                string text4 = text3.Split('|')[0];
-                string text5 = text3.Split('|')[1];
-                int num = int.Parse(text4.Replace(".", ""));
+                string newVersion = newVersionCode.Split('|')[0];
+                string text5 = newVersionCode.Split('|')[1];
+                int newVersionNumber = int.Parse(newVersion.Replace(".", ""));
                 // Both versions lose their dots and are compared as integers. For example,
                 // "1.2.0|…" gives 120, and 120 > 115 shows the mandatory-update overlay.
-                if (int.Parse("1.1.5".Replace(".", "")) < num)
+                if (int.Parse("1.1.5".Replace(".", "")) < newVersionNumber)
                 {
                     // This needs adornerLayer and adornerUpdateMandatory, which are only set in
                     // MainWindow_Loaded. The reply can come before Loaded, so it then waits for it.
@@ -170,7 +170,7 @@ namespace 文字转语音
                         Loaded += (s, e) => ShowUpdate_Mandatory();
                     }
                 }
-                UserInfo.UpdateSettingString("newversioncode", text3);
+                UserInfo.UpdateSettingString("newversioncode", newVersionCode);
             }
         }
 
@@ -185,13 +185,13 @@ namespace 文字转语音
             // The menu number comes from the button's image path. "/Resources/menu-1.png" becomes
             // "/Resources/menu-1", then the last two characters "-1" drop the dash to give "1". A
             // two-digit "menu-12" would give "12".
-            string text = ((sender as FrameworkElement).DataContext as string).Replace(".png", "|").Split('|')[0];
-            string text2 = text.Substring(text.Length - 2, 2);
-            if ("-" == text2.Substring(0, 1))
+            string imagePath = ((sender as FrameworkElement).DataContext as string).Replace(".png", "|").Split('|')[0];
+            string menuNumber = imagePath.Substring(imagePath.Length - 2, 2);
+            if ("-" == menuNumber.Substring(0, 1))
             {
-                text2 = text2.Substring(1, 1);
+                menuNumber = menuNumber.Substring(1, 1);
             }
-            switch (text2)
+            switch (menuNumber)
             {
                 case "1":
                     frame.NavigationService.Navigate(workSpace);
@@ -262,7 +262,7 @@ namespace 文字转语音
                 if (Convert.ToInt32(UserInfo.GetSettingString("Market")) > 5)
                 {
                     string eventid = UserInfo.GetSettingString("ExternalIp").ToString();
-                    await RequestApi.Advertisement(new Newtonsoft.Json.Linq.JObject
+                    await RequestApi.Advertisement(new JObject
                     {
                         {
                             "click_id",
@@ -275,7 +275,7 @@ namespace 文字转语音
                     });
                 }
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
@@ -307,7 +307,7 @@ namespace 文字转语音
                     try
                     {
                         string eventid = UserInfo.GetSettingString("ExternalIp").ToString();
-                        await RequestApi.Advertisement(new Newtonsoft.Json.Linq.JObject
+                        await RequestApi.Advertisement(new JObject
                         {
                             {
                                 "click_id",
@@ -327,7 +327,7 @@ namespace 文字转语音
                         UserInfo.UpdateSettingString("oldvipendtime", vipendtime_now);
                         UserInfo.UpdateSettingString("oldsvipendtime", svipendtime_now);
                     }
-                    catch (System.Exception)
+                    catch (Exception)
                     {
                     }
                 }
@@ -368,14 +368,13 @@ namespace 文字转语音
                     userName.Content = UserInfo.GetSettingString("userName");
                     // A stored local image path shows the user name. Otherwise the telephone
                     // number and a default avatar are shown.
-                    userImage.ImageSource = new BitmapImage(new System.Uri(UserInfo.GetSettingString("localUserImage")));
+                    userImage.ImageSource = new BitmapImage(new Uri(UserInfo.GetSettingString("localUserImage")));
                 }
                 else
                 {
                     userName.Content = UserInfo.GetSettingString("telephone");
-                    userImage.ImageSource = new BitmapImage(new System.Uri("https://cdn.app.example/image/touxiang2.png"));
+                    userImage.ImageSource = new BitmapImage(new Uri("https://cdn.app.example/image/touxiang2.png"));
                 }
-                UserInfo.GetSettingString("isinsvip");
                 // Only "1" gives the SVIP text length. Any other value, including empty, gives the
                 // basic one.
                 if ("1" == UserInfo.GetSettingString("isinsvip"))
