@@ -135,12 +135,12 @@ namespace 文字转语音.UserComponent
                     }
                 });
                 thread.Start();
-                int countdownMinutes = 60; // 倒计时秒数
+                int countdownSeconds = 60; // 倒计时秒数
                 TextBlock textBlock = sender as TextBlock;
                 string originalText = textBlock.Text.ToString();
                 textBlock.IsEnabled = false;
 
-                for (int i = countdownMinutes - 1; i >= 0; i--)
+                for (int i = countdownSeconds - 1; i >= 0; i--)
                 {
                     textBlock.Text = "重新获取(" + i.ToString() + "s)";
                     await Task.Delay(TimeSpan.FromSeconds(1));
