@@ -1,4 +1,3 @@
-using NPOI.SS.Formula.Functions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
