@@ -16,10 +16,10 @@ namespace 文字转语音.Views
         public BackgroundMusic()
         {
             InitializeComponent();
-            this.SizeChanged += MainWindow_SizeChanged;
+            this.SizeChanged += BackgroundMusic_SizeChanged;
             this.DataContext = new BackgroundMusicViewModel();
         }
-        private void MainWindow_SizeChanged(object sender, SizeChangedEventArgs e)
+        private void BackgroundMusic_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             double width = this.ActualWidth;
             double height = this.ActualHeight;
